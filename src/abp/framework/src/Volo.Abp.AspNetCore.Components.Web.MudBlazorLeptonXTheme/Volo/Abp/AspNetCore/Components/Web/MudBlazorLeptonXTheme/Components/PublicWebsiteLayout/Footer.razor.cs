@@ -1,0 +1,6 @@
+namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorLeptonXTheme.Components.PublicWebsiteLayout;
+
+public partial class Footer
+{
+    
+}

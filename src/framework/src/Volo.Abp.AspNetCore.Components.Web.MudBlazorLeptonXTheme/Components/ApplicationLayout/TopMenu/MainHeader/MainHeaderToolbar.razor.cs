@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor.Toolbars;
+
+namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorLeptonXTheme.Components.ApplicationLayout.TopMenu.MainHeader;
+
+public class MainHeaderToolbar : ComponentBase
+{
+    [Inject]
+    private IToolbarManager ToolbarManager { get; set; } = default!;
+
+    private RenderFragment? stackContainer;
+    private List<RenderFragment> stackItems = new();
+
+    protected override async Task OnInitializedAsync()
+    {
+        var leftToolbar = await ToolbarManager.GetAsync("Main");
+        var leptonToolbar = await ToolbarManager.GetAsync("LeptonXMain");
+        leftToolbar.Items.AddRange(leptonToolbar.Items);
+
+        this.stackItems.Clear();
+        foreach (var item in leftToolbar.Items.OrderBy(x => x.Order))
+        {
+            this.stackItems.Add(builder =>
+            {
+                builder.OpenComponent(0, item.ComponentType);
+                builder.CloseComponent();
+            });
+        }
+    }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "class", "lpx-right-menu");
+        builder.AddAttribute(2, "id", "lpx-top-menu-right");
+        foreach (var stackItem in this.stackItems)
+        {
+            builder.OpenElement(3, "div");
+            builder.AddAttribute(4, "class", "align-self-center ms-2");
+            builder.AddContent(5, stackItem);
+            builder.CloseElement();
+        }
+        builder.CloseElement();
+    }
+}
