@@ -165,7 +165,7 @@ public class SideMenuLayout : LayoutComponentBase, IDisposable
 
         builder.OpenElement(55, "div");
         builder.AddAttribute(56, "class", "lpx-toolbar-container");
-        builder.OpenComponent<SideMenu.MainHeader.MainHeaderToolbar>(57);
+        builder.OpenComponent<TopMenu.MainHeader.MainHeaderToolbar>(57);
         builder.CloseComponent();
         builder.CloseElement();
         builder.CloseElement();
