@@ -65,7 +65,7 @@ public class GeneralSettings : ComponentBase
             builder.OpenElement(20, "li");
             builder.AddAttribute(21, "class", "outer-menu-item");
             builder.OpenElement(22, "a");
-            builder.AddAttribute(23, "class", "lpx-menu-item-link lpx-menu-item dropdown-item" + (name == SelectedStyle ? " selected active" : ""));
+            builder.AddAttribute(23, "class", "lpx-menu-item-link lpx-menu-item dropdown-item" + (name == SelectedStyle ? " selected" : ""));
             builder.AddAttribute(24, "href", "javascript:void(0)");
             builder.AddAttribute(25, "data-lpx-style", name);
             builder.AddAttribute(26, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SelectStyleAsync(name)));

@@ -13,6 +13,8 @@ public class MenuViewModel
 
     public event EventHandler? StateChanged;
 
+    private MenuItemViewModel? _activeItem;
+
     public void SetParents()
     {
         SetParents(Items, null);
@@ -29,6 +31,12 @@ public class MenuViewModel
 
     public void Activate(MenuItemViewModel menuItem)
     {
+        if (_activeItem == menuItem)
+        {
+            return;
+        }
+
+        _activeItem = menuItem;
         var ancestors = new HashSet<MenuItemViewModel>();
         for (var parent = menuItem.Parent; parent != null; parent = parent.Parent)
         {
