@@ -82,20 +82,20 @@ public class RuleTests : ThemeTestBase
     }
 
     [Fact]
-    public void Main_menu_selects_the_item_that_PageLayout_names_and_is_rebuilt_on_configuration_change()
+    public async Task Main_menu_selects_the_item_that_PageLayout_names_and_is_rebuilt_on_configuration_change()
     {
         var menu = Render<SideMenuNavigation.MainMenu>();
 
-        menu.InvokeAsync(() => GetService<PageLayout>().MenuItemName = "Users");
+        await menu.InvokeAsync(() => GetService<PageLayout>().MenuItemName = "Users");
         Assert.Equal(["Users"], menu.FindAll("a.selected .lpx-menu-item-text").Select(e => e.TextContent));
 
         GetService<IOptions<AbpNavigationOptions>>().Value.MenuContributors.Add(new DelegateMenuContributor(m => m.Items.Add(new ApplicationMenuItem("Reports", "Reports", "/reports"))));
-        menu.InvokeAsync(GetService<ApplicationConfigurationChangedService>().NotifyChanged);
+        await menu.InvokeAsync(GetService<ApplicationConfigurationChangedService>().NotifyChanged);
         menu.WaitForAssertion(() => Assert.Contains("Reports", menu.Markup));
     }
 
     [Fact]
-    public void Mobile_navbar_anonymous_shows_a_login_link_and_a_navigation_closes_the_open_panel()
+    public async Task Mobile_navbar_anonymous_shows_a_login_link_and_a_navigation_closes_the_open_panel()
     {
         var navbar = Render<SideMenuNavigation.MobileNavbar>();
 
@@ -104,7 +104,7 @@ public class RuleTests : ThemeTestBase
         navbar.Find(".lpx-mobile-nav-tab a:not([href]) .bi-list").ParentElement!.Click();
         Assert.DoesNotContain("d-none", navbar.Find("[data-lpx-mobile-menu=routes]").ClassName);
 
-        navbar.InvokeAsync(() => GetService<NavigationManager>().NavigateTo("/dashboard"));
+        await navbar.InvokeAsync(() => GetService<NavigationManager>().NavigateTo("/dashboard"));
         Assert.Contains("hidden", navbar.Find(".lpx-mobile-menu").ClassName);
     }
 
@@ -134,7 +134,7 @@ public class RuleTests : ThemeTestBase
     }
 
     [Fact]
-    public void Layout_dark_mode_follows_the_stored_style_and_the_theme_callback()
+    public async Task Layout_dark_mode_follows_the_stored_style_and_the_theme_callback()
     {
         SetCookie("lpx-style=dark");
 
@@ -143,7 +143,7 @@ public class RuleTests : ThemeTestBase
         Assert.True(layout.FindComponent<MudThemeProvider>().Instance.IsDarkMode);
         Assert.True(SpinWait.SpinUntil(() => JSInterop.Invocations.Any(i => i.Identifier == "abpMudBlazorLeptonX.registerThemeCallback"), TimeSpan.FromSeconds(5)));
         var callback = (DotNetObjectReference<TopMenuLayout>)JSInterop.VerifyInvoke("abpMudBlazorLeptonX.registerThemeCallback").Arguments.Single()!;
-        layout.InvokeAsync(() => callback.Value.OnLeptonXThemeChanged(false));
+        await layout.InvokeAsync(() => callback.Value.OnLeptonXThemeChanged(false));
         Assert.False(layout.FindComponent<MudThemeProvider>().Instance.IsDarkMode);
     }
 
