@@ -43,20 +43,13 @@ public class MenuViewModel
             ancestors.Add(parent);
         }
 
-        var changed = false;
         foreach (var item in Flatten(Items))
         {
-            var isActive = item == menuItem || ancestors.Contains(item);
-            var isOpen = item.IsOpen || ancestors.Contains(item);
-            changed |= item.IsActive != isActive || item.IsOpen != isOpen;
-            item.IsActive = isActive;
-            item.IsOpen = isOpen;
+            item.IsActive = item == menuItem || ancestors.Contains(item);
+            item.IsOpen |= ancestors.Contains(item);
         }
 
-        if (changed)
-        {
-            StateChanged?.Invoke(this, EventArgs.Empty);
-        }
+        StateChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public void ToggleOpen(MenuItemViewModel menuItem)
