@@ -55,11 +55,9 @@ namespace Volo.Abp.UI.Navigation
         public static Type? GetComponentTypeOrDefault(this ApplicationMenuItem menuItem) => menuItem.ComponentType;
     }
 
-    public class MenuConfigurationContext(ApplicationMenu menu, IServiceProvider serviceProvider)
+    public class MenuConfigurationContext(ApplicationMenu menu)
     {
         public ApplicationMenu Menu { get; } = menu;
-
-        public IServiceProvider ServiceProvider { get; } = serviceProvider;
     }
 
     public interface IMenuContributor
@@ -79,12 +77,12 @@ namespace Volo.Abp.UI.Navigation
         Task<ApplicationMenu> GetMainMenuAsync();
     }
 
-    public class MenuManager(IOptions<AbpNavigationOptions> options, IServiceProvider serviceProvider) : IMenuManager, ITransientDependency
+    public class MenuManager(IOptions<AbpNavigationOptions> options) : IMenuManager, ITransientDependency
     {
         public async Task<ApplicationMenu> GetAsync(string name)
         {
             var menu = new ApplicationMenu(name);
-            var context = new MenuConfigurationContext(menu, serviceProvider);
+            var context = new MenuConfigurationContext(menu);
             foreach (var contributor in options.Value.MenuContributors)
             {
                 await contributor.ConfigureMenuAsync(context);
