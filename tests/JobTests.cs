@@ -84,8 +84,11 @@ public class JobTests : ThemeTestBase
         Assert.Equal("Products", dropdown.QuerySelector("a[data-bs-toggle=dropdown]")!.TextContent);
         Assert.Equal(["Books", "Music"], dropdown.QuerySelectorAll(".dropdown-menu .lpx-menu-item-text").Select(e => e.TextContent));
         Assert.Single(layout.FindAll("header .lpx-general-settings"));
+        Assert.Equal("", layout.Find("header a.text-decoration-none").GetAttribute("href"));
         Assert.Single(layout.FindAll(".lpx-content #page-body"));
         Assert.Single(layout.FindAll(".lpx-landing-footer"));
+        Assert.Equal(["lpx-mobile-nav-tab-left", "lpx-mobile-nav-tab-center", "lpx-mobile-nav-tab-right"],
+            layout.Find(".lpx-mobile-navbar").Children.Select(e => e.ClassName));
         Assert.Equal(["routes", "settings"],
             layout.FindAll(".lpx-mobile-navbar [data-lpx-mobile-menu-toggle]").Select(e => e.GetAttribute("data-lpx-mobile-menu-toggle")).Order());
     }
@@ -116,6 +119,9 @@ public class JobTests : ThemeTestBase
 
         toolbar.WaitForAssertion(() => Assert.Equal("Books", toolbar.Find("h1.lpx-main-title").TextContent));
         Assert.Single(toolbar.FindAll("#AbpContentToolbar button.new-book"));
+        var button = toolbar.FindComponent<MudBlazor.MudButton>().Instance;
+        toolbar.Render();
+        Assert.Same(button, toolbar.FindComponent<MudBlazor.MudButton>().Instance);
     }
 
     [Fact]

@@ -70,9 +70,9 @@ public class ContentToolbar : ComponentBase, IDisposable
         ToolbarItemRenders.Clear();
         foreach (var item in PageLayout.ToolbarItems.ToImmutableList())
         {
-            var sequence = 0;
             ToolbarItemRenders.Add((builder) =>
             {
+                var sequence = 0;
                 builder.OpenComponent(sequence, item.ComponentType);
                 if (item.Arguments != null)
                 {

@@ -44,7 +44,7 @@ public class MainHeaderBranding : ComponentBase
         }
 
         builder.OpenElement(6, "a");
-        builder.AddAttribute(7, "href", "~/");
+        builder.AddAttribute(7, "href", "");
         builder.AddAttribute(8, "class", "text-decoration-none");
         if (string.IsNullOrEmpty(BrandingProvider.LogoUrl))
         {

@@ -132,6 +132,7 @@ public class MobileNavbar : ComponentBase
             }
         }
         builder.CloseElement();
+        builder.CloseElement();
         builder.AddMarkupContent(22, "\r\n\r\n\t\t\t");
         builder.AddMarkupContent(23, "<div class=\"lpx-mobile-nav-tab-center\"><a href=\"javascript:void(0)\" class=\"lpx-mobile-hamburger\" data-lpx-mobile-menu-toggle=\"routes\"><span class=\"hamburger-icon\" aria-hidden=\"true\"><span class=\"icon-part\"></span>\r\n\t\t\t\t\t\t<span class=\"icon-part\"></span>\r\n\t\t\t\t\t\t<span class=\"icon-part\"></span>\r\n\t\t\t\t\t\t<span class=\"icon-part\"></span>\r\n\t\t\t\t\t\t<span class=\"icon-part\"></span>\r\n\t\t\t\t\t\t<span class=\"icon-part\"></span></span></a></div>\r\n\r\n\t\t\t");
         builder.OpenElement(24, "div");
@@ -157,7 +158,6 @@ public class MobileNavbar : ComponentBase
         builder.AddAttribute(41, "Authorized", new RenderFragment<AuthenticationState>(AuthorizedContent));
         builder.AddAttribute(55, "NotAuthorized", new RenderFragment<AuthenticationState>(NotAuthorizedContent));
         builder.CloseComponent();
-        builder.CloseElement();
         builder.CloseElement();
         builder.CloseElement();
         builder.CloseElement();
