@@ -12,19 +12,18 @@ public class MainHeaderToolbar : ComponentBase
     [Inject]
     private IToolbarManager ToolbarManager { get; set; } = default!;
 
-    private RenderFragment? stackContainer;
-    private List<RenderFragment> stackItems = new();
+    private List<RenderFragment> toolbarItemRenders = new();
 
     protected override async Task OnInitializedAsync()
     {
-        var leftToolbar = await ToolbarManager.GetAsync("Main");
+        var mainToolbar = await ToolbarManager.GetAsync(StandardToolbars.Main);
         var leptonToolbar = await ToolbarManager.GetAsync("LeptonXMain");
-        leftToolbar.Items.AddRange(leptonToolbar.Items);
+        mainToolbar.Items.AddRange(leptonToolbar.Items);
 
-        this.stackItems.Clear();
-        foreach (var item in leftToolbar.Items.OrderBy(x => x.Order))
+        this.toolbarItemRenders.Clear();
+        foreach (var item in mainToolbar.Items.OrderBy(x => x.Order))
         {
-            this.stackItems.Add(builder =>
+            this.toolbarItemRenders.Add(builder =>
             {
                 builder.OpenComponent(0, item.ComponentType);
                 builder.CloseComponent();
@@ -37,11 +36,11 @@ public class MainHeaderToolbar : ComponentBase
         builder.OpenElement(0, "div");
         builder.AddAttribute(1, "class", "lpx-right-menu");
         builder.AddAttribute(2, "id", "lpx-top-menu-right");
-        foreach (var stackItem in this.stackItems)
+        foreach (var toolbarItemRender in this.toolbarItemRenders)
         {
             builder.OpenElement(3, "div");
             builder.AddAttribute(4, "class", "align-self-center ms-2");
-            builder.AddContent(5, stackItem);
+            builder.AddContent(5, toolbarItemRender);
             builder.CloseElement();
         }
         builder.CloseElement();
