@@ -65,19 +65,18 @@ public class MobileNavbar : ComponentBase
 
     protected override async Task OnInitializedAsync()
     {
-        var currentStyle = await LeptonXStyleProvider.GetSelectedStyleAsync();
-        CurrentStyle = currentStyle;
-        await Options.SetAsync<MudBlazorLeptonXThemeBlazorOptions>();
+        CurrentStyle = await LeptonXStyleProvider.GetSelectedStyleAsync();
+        await Options.SetAsync();
         await SetMenuAndProfileAsync();
     }
 
     protected virtual async Task SetMenuAndProfileAsync()
     {
         UserMenu = await MenuManager.GetAsync(StandardMenus.User);
-        Toolbar = await ToolbarManager.GetAsync("Main");
+        Toolbar = await ToolbarManager.GetAsync(StandardToolbars.Main);
 
-        var toolbar = await ToolbarManager.GetAsync("LeptonXMainMobile");
-        Toolbar.Items.AddRange(toolbar.Items);
+        var mobileToolbar = await ToolbarManager.GetAsync("LeptonXMainMobile");
+        Toolbar.Items.AddRange(mobileToolbar.Items);
 
         var menu = await MainMenuProvider.GetMenuAsync();
         SelectedMenuItems = Options.Value.MobileMenuSelector(menu.Items.AsReadOnly()).Take(2).ToList();
