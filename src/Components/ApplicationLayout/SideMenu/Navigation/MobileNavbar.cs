@@ -36,7 +36,7 @@ public class MobileNavbar : ComponentBase, IDisposable
     [Inject] private ILeptonXStyleProvider LeptonXStyleProvider { get; set; } = default!;
     [Inject] private IJSRuntime JSRuntime { get; set; } = default!;
     [Inject] private IBrandingProvider BrandingProvider { get; set; } = default!;
-    protected ApplicationMenu? UserMenu { get; set; } = null!;
+    protected ApplicationMenu? UserMenu { get; set; }
     protected string? ProfileImageUrl { get; set; }
     protected List<MenuItemViewModel> SelectedMenuItems { get; set; } = [];
     protected virtual string LoginLink => "account/login";
