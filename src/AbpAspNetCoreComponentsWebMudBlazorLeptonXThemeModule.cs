@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor;
+using Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor.Layout;
 using Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor.Routing;
 using Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor.Theming;
 using Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor.Toolbars;
@@ -53,7 +54,7 @@ public class AbpAspNetCoreComponentsWebMudBlazorLeptonXThemeModule : AbpModule
 
 	private void ConfigurePageHeader()
 	{
-		Configure<Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor.Layout.PageHeaderOptions>(delegate(Volo.Abp.AspNetCore.Components.Web.Theming.MudBlazor.Layout.PageHeaderOptions options)
+		Configure<PageHeaderOptions>(delegate(PageHeaderOptions options)
 		{
 			options.RenderPageTitle = false;
 			options.RenderBreadcrumbs = false;
