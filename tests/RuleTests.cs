@@ -95,6 +95,20 @@ public class RuleTests : ThemeTestBase
     }
 
     [Fact]
+    public void Main_menu_draws_a_parent_by_its_component_and_a_click_on_it_toggles_the_children()
+    {
+        GetService<IOptions<AbpNavigationOptions>>().Value.MenuContributors.Add(new DelegateMenuContributor(m => m.Items.Single(i => i.Name == "Products").ComponentType = typeof(MudText)));
+
+        var menu = Render<SideMenuNavigation.MainMenu>();
+
+        Assert.Contains("collapsed", menu.Find(".lpx-inner-menu").ClassName);
+        menu.Find("li.outer-menu-item p.mud-typography").Click();
+        Assert.DoesNotContain("collapsed", menu.Find(".lpx-inner-menu").ClassName);
+        menu.Find("li.outer-menu-item p.mud-typography").Click();
+        Assert.Contains("collapsed", menu.Find(".lpx-inner-menu").ClassName);
+    }
+
+    [Fact]
     public async Task Mobile_navbar_anonymous_shows_a_login_link_and_a_navigation_closes_the_open_panel()
     {
         var navbar = Render<SideMenuNavigation.MobileNavbar>();
