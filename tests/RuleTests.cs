@@ -155,7 +155,7 @@ public class RuleTests : ThemeTestBase
         var layout = Render<TopMenuLayout>(p => p.Add(x => x.Body, Body));
 
         Assert.True(layout.FindComponent<MudThemeProvider>().Instance.IsDarkMode);
-        Assert.True(SpinWait.SpinUntil(() => JSInterop.Invocations.Any(i => i.Identifier == "abpMudBlazorLeptonX.registerThemeCallback"), TimeSpan.FromSeconds(5)));
+        Assert.True(SpinWait.SpinUntil(() => layout.InvokeAsync(() => JSInterop.Invocations.Any(i => i.Identifier == "abpMudBlazorLeptonX.registerThemeCallback")).GetAwaiter().GetResult(), TimeSpan.FromSeconds(5)));
         var callback = (DotNetObjectReference<TopMenuLayout>)JSInterop.VerifyInvoke("abpMudBlazorLeptonX.registerThemeCallback").Arguments.Single()!;
         await layout.InvokeAsync(() => callback.Value.OnLeptonXThemeChanged(false));
         Assert.False(layout.FindComponent<MudThemeProvider>().Instance.IsDarkMode);
